@@ -314,7 +314,9 @@ namespace UnityEngine
                 Scenes[Application.loadedLevel]();
                 Console.WriteLine("scene " + Application.loadedLevel + " loaded");
             }
-            MonoBehaviour[] scripts = Objects.Where(o => o.activeSelf).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray();
+            //the scripts of the objects that are active when their turn comes
+            MonoBehaviour[] all = Objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray();
+            IEnumerable<MonoBehaviour> scripts = all.Where(s => s.gameObject.activeSelf);
             foreach (MonoBehaviour s in scripts.Where(s => !s.awoken))
             {
                 s.awoken = true;
@@ -325,7 +327,7 @@ namespace UnityEngine
                 s.started = true;
                 Call(s, "Start");
             }
-            foreach (MonoBehaviour s in scripts)
+            foreach (MonoBehaviour s in scripts.Where(s => s.started))
             {
                 Call(s, "Update");
             }
