@@ -84,7 +84,7 @@ public class GunManager : MonoBehaviour {
 
 
         GamePanel.SetActive(false);
-        PlayerPrefs.SetInt("L" + MenuManager.CheckStage, 1);
+        PlayerPrefs.SetInt("L" + (MenuManager.CheckStage + 1), 1);
 
         PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 500);
 
