@@ -315,8 +315,7 @@ namespace UnityEngine
                 Console.WriteLine("scene " + Application.loadedLevel + " loaded");
             }
             //the scripts of the objects that are active when their turn comes
-            MonoBehaviour[] all = Objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray();
-            IEnumerable<MonoBehaviour> scripts = all.Where(s => s.gameObject.activeSelf);
+            IEnumerable<MonoBehaviour> scripts = Objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).ToArray().Where(s => s.gameObject.activeSelf);
             foreach (MonoBehaviour s in scripts.Where(s => !s.awoken))
             {
                 s.awoken = true;
