@@ -8,7 +8,7 @@ public class GunInstentiate : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        if (MenuManager.CheckStage != 0 || MenuManager.CheckStage != 3 || MenuManager.CheckStage != 5 || MenuManager.CheckStage != 12 || MenuManager.CheckStage != 13)
+        if (MenuManager.CheckStage != 0 && MenuManager.CheckStage != 3 && MenuManager.CheckStage != 5 && MenuManager.CheckStage != 12 && MenuManager.CheckStage != 13)
         {
             Instantiate(Gun[MenuManager.CheckGun], GunPosition[MenuManager.CheckStage].transform.position , Quaternion.identity);
 

@@ -133,7 +133,10 @@ public class GunManager : MonoBehaviour {
         GamePanel.SetActive(false);
         PausePanel.SetActive(true);
         yield return new WaitForSeconds(0.4f);
-        Time.timeScale = 0;
+        if (PausePanel.activeSelf)
+        {
+            Time.timeScale = 0;
+        }
 
     }
 

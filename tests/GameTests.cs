@@ -262,13 +262,14 @@ public class GameTests
         Assert.Equal(Enumerable.Range(0, 7).Select(i => i == 6), game.MissionDetail.Select(s => s.activeSelf));
         Assert.Equal(O("Position12").transform.position, O("Player").transform.position);
         Assert.Equal(200, O("PlayerCamera").GetComponent<Camera>().far);
-        Assert.Equal(O("GunPosition12").transform.position, O("Sniper(Clone)").transform.position);
-        Assert.True(On("Sniper(Clone)"));
+        Assert.Null(O("Sniper(Clone)"));
         S<GunManager>().ShowTutPanel();
         Assert.False(On("UItut"));
         MenuManager.CheckStage = 1;
         Load(2);
         Assert.NotEqual(200, O("PlayerCamera").GetComponent<Camera>().far);
+        Assert.Equal(O("GunPosition1").transform.position, O("Sniper(Clone)").transform.position);
+        Assert.True(On("Sniper(Clone)"));
         S<GunManager>().ShowTutPanel();
         Assert.True(On("UItut"));
     }
